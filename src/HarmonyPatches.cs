@@ -48,9 +48,10 @@ namespace TimeToFullyMature
             CacheEntry entry;
             if (cache.TryGetValue(instanceId, out entry))
             {
-                // A cached string younger than 1000 ticks is reused, so the shown time can lag by
-                // up to that long.
-                if (currentTick - entry.LastUpdateTick < CACHE_UPDATE_INTERVAL)
+                // A cached string younger than 1000 ticks and of the current display mode is reused,
+                // so the shown time can lag by up to that long.
+                if (currentTick - entry.LastUpdateTick < CACHE_UPDATE_INTERVAL
+                    && entry.UnifiedDisplayMode == TimeToFullyMatureMod.settings.useUnifiedDisplayMode)
                 {
                     __result += entry.DisplayString;
                     return;
@@ -67,7 +68,8 @@ namespace TimeToFullyMature
                 cache[instanceId] = new CacheEntry
                 {
                     DisplayString = timeToMature,
-                    LastUpdateTick = currentTick
+                    LastUpdateTick = currentTick,
+                    UnifiedDisplayMode = TimeToFullyMatureMod.settings.useUnifiedDisplayMode
                 };
             }
         }
@@ -170,6 +172,7 @@ namespace TimeToFullyMature
         {
             public string DisplayString;
             public int LastUpdateTick;
+            public bool UnifiedDisplayMode;
         }
     }
 }
