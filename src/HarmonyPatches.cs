@@ -39,7 +39,7 @@ namespace TimeToFullyMature
             // The cache is keyed by the plant's hash code.
             int instanceId = __instance.GetHashCode();
 
-            if (currentTick - lastCleanupTick > CACHE_CLEANUP_INTERVAL)
+            if (currentTick - lastCleanupTick > CACHE_CLEANUP_INTERVAL || currentTick < lastCleanupTick)
             {
                 CleanupCache();
                 lastCleanupTick = currentTick;
@@ -48,9 +48,9 @@ namespace TimeToFullyMature
             CacheEntry entry;
             if (cache.TryGetValue(instanceId, out entry))
             {
-                // A cached string younger than 1000 ticks and of the current display mode is reused,
-                // so the shown time can lag by up to that long.
-                if (currentTick - entry.LastUpdateTick < CACHE_UPDATE_INTERVAL
+                // A cached string younger than 1000 ticks, not from a later tick and of the current
+                // display mode is reused, so the shown time can lag by up to that long.
+                if (currentTick - entry.LastUpdateTick < CACHE_UPDATE_INTERVAL && entry.LastUpdateTick <= currentTick
                     && entry.UnifiedDisplayMode == TimeToFullyMatureMod.settings.useUnifiedDisplayMode)
                 {
                     __result += entry.DisplayString;
@@ -154,9 +154,9 @@ namespace TimeToFullyMature
             // throws.
             foreach (var kvp in cache)
             {
-                // An entry not refreshed for over 75000 ticks is dropped; cleanup itself runs at
-                // most once per 10000 ticks.
-                if (currentTick - kvp.Value.LastUpdateTick > 75000)
+                // An entry not refreshed for over 75000 ticks, or from a later tick, is dropped;
+                // cleanup itself runs at most once per 10000 ticks, or when the tick went back.
+                if (currentTick - kvp.Value.LastUpdateTick > 75000 || kvp.Value.LastUpdateTick > currentTick)
                 {
                     keysToRemove.Add(kvp.Key);
                 }
