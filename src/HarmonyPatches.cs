@@ -93,7 +93,6 @@ namespace TimeToFullyMature
 
             if (TimeToFullyMatureMod.settings.useUnifiedDisplayMode)
             {
-
                 int days = ticksToMature / TICKS_PER_DAY;
                 int hours = (ticksToMature % TICKS_PER_DAY) / TICKS_PER_HOUR;
 
@@ -122,8 +121,6 @@ namespace TimeToFullyMature
 
         private static float DetectActiveTimeRatio(Plant plant)
         {
-            PlantProperties plantProperties = plant.def.plant;
-
             bool isResting = Traverse.Create(plant).Property("Resting").GetValue<bool>();
 
             float dayPercent = GenLocalDate.DayPercent(plant);
@@ -133,12 +130,10 @@ namespace TimeToFullyMature
 
             if (isGrowthHours)
             {
-
                 return 1.0f;
             }
             else
             {
-
                 return 0.55f;
             }
         }
