@@ -110,13 +110,9 @@ namespace TimeToFullyMature
         {
             if (plant.GrowthRate <= 0f) return 0f;
 
-            // 60000 is ticks per day, matching TICKS_PER_DAY.
-            float baseGrowthPerTick = 1f / (plant.def.plant.growDays * 60000f);
-            float moodGrowthRate = plant.GrowthRate;
+            float baseGrowthPerTick = 1f / (plant.def.plant.growDays * TICKS_PER_DAY);
 
-            float averageGrowthPerTick = baseGrowthPerTick * moodGrowthRate * activeTimeRatio;
-
-            return averageGrowthPerTick;
+            return baseGrowthPerTick * plant.GrowthRate * activeTimeRatio;
         }
 
         private static float DetectActiveTimeRatio(Plant plant)
